@@ -20,7 +20,14 @@ static public class NewAppCrash {
 
     [Serializable]
     [CompilationMapping(SourceConstructFlags.ObjectType)]
-    public class l : NotificationBase.dn {
+    public class l : NotificationBase.ToolboxNotificationBase {
+
+        /// <summary>
+        /// The host creates the notification without arguments. Its id is the one that the stored
+        /// "notification.New.App.Crash.*" keys name.
+        /// </summary>
+        public l() : base("New.App.Crash", 1) {
+        }
 
         [CompilationArgumentCounts(new int[] {1, 1, 1, 1})]
         public override FSharpChoice<string, Addon.Common.Utilities.ChoiceMessage> buildHtml(Addon.Interfaces.V4.LoadParametersV4 loadParameters, Addon.Interfaces.V4.IToolboxCustomNotificationV4 notification, System.Reflection.Assembly assembly, TestInterfaces.TriggerInfo triggerInfo) {
@@ -103,7 +110,7 @@ static public class NewAppCrash {
             // The stored UTC date is turned to local time and formatted with the date pattern for
             // the resolved language. Note that the language here is the requested one, even when a
             // text fell back to English.
-            string withDate = withIcon.Replace("{{Display_Date}}", triggerInfo.bia.ToLocalTime().ToString(TestInterfaces.getDateTimeFormat(language)));
+            string withDate = withIcon.Replace("{{Display_Date}}", triggerInfo.displayDateValue.ToLocalTime().ToString(TestInterfaces.getDateTimeFormat(language)));
             // Dismiss and AppCrashes are filled last. If a translated title or body contained
             // "{{Dismiss}}" or "{{AppCrashes}}", that token would be replaced as well.
             return FSharpChoice<string, Addon.Common.Utilities.ChoiceMessage>.NewChoice1Of2(withDate.Replace("{{Dismiss}}", dismiss).Replace("{{AppCrashes}}", appCrashes));
