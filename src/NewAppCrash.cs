@@ -1083,7 +1083,7 @@ static public class NewAppCrash {
                 DateTime now = DateTime.UtcNow;
                 // The pattern writes "T" and "Z" as literal characters and keeps whole seconds
                 // only. A round trip through ParseISO8601 therefore loses any fractional seconds.
-                appState.AddEntry("notification.New.App.Crash.display.date", now.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+                appState.AddEntry("notification.New.App.Crash.display.date", now.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
                 // A new crash clears the stored dismissed, archived or read status. The notice
                 // then starts fresh, even if the user acted on the previous crash.
                 appState.RemoveEntry("notification.New.App.Crash.status");
@@ -1102,14 +1102,14 @@ static public class NewAppCrash {
                         // An unparsable stored date is replaced with now and saved. From this
                         // point the stored value can be parsed and stays stable.
                         DateTime now = DateTime.UtcNow;
-                        appState.AddEntry("notification.New.App.Crash.display.date", now.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+                        appState.AddEntry("notification.New.App.Crash.display.date", now.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
                         displayDate = now;
                     }
                 } else {
                     // A known guid with no stored date, for example after that entry was removed
                     // on its own, gets the current time as its first-shown date.
                     DateTime now = DateTime.UtcNow;
-                    appState.AddEntry("notification.New.App.Crash.display.date", now.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+                    appState.AddEntry("notification.New.App.Crash.display.date", now.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
                     displayDate = now;
                 }
             }

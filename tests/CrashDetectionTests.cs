@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Addon.Interfaces.V4;
 using Microsoft.FSharp.Core;
 using Xunit;
@@ -24,6 +25,7 @@ public sealed class CrashDetectionTests : IDisposable
     [Fact]
     public void ANewCrashStoresItsGuidAndDateAndClearsTheStatus()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
         host.State.AddEntry(TestInterfaces.latestGuidKey, "previous");
         host.State.AddEntry(TestInterfaces.displayDateKey, "2020-01-01T00:00:00Z");
         host.State.AddEntry(TestInterfaces.statusKey, "dismissed");
@@ -31,13 +33,14 @@ public sealed class CrashDetectionTests : IDisposable
 
         Assert.Equal("guid-1", host.State.RequestEntry(TestInterfaces.latestGuidKey).Value);
         Assert.Null(host.State.RequestEntry(TestInterfaces.statusKey));
-        Assert.Equal(notification.DisplayDate.ToString("yyyy-MM-ddTHH:mm:ssZ"), host.State.RequestEntry(TestInterfaces.displayDateKey).Value);
+        Assert.Equal(notification.DisplayDate.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture), host.State.RequestEntry(TestInterfaces.displayDateKey).Value);
         Assert.InRange(notification.DisplayDate, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow);
     }
 
     [Fact]
     public void TheSameCrashKeepsItsStoredDate()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
         host.State.AddEntry(TestInterfaces.latestGuidKey, "guid-1");
         host.State.AddEntry(TestInterfaces.displayDateKey, "2026-01-02T03:04:05Z");
         host.State.AddEntry(TestInterfaces.statusKey, "read");
@@ -56,7 +59,7 @@ public sealed class CrashDetectionTests : IDisposable
         host.State.AddEntry(TestInterfaces.displayDateKey, "13/12/2026 noon");
         IToolboxCustomNotificationV4 notification = host.Loaded();
 
-        Assert.Equal(notification.DisplayDate.ToString("yyyy-MM-ddTHH:mm:ssZ"), host.State.RequestEntry(TestInterfaces.displayDateKey).Value);
+        Assert.Equal(notification.DisplayDate.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture), host.State.RequestEntry(TestInterfaces.displayDateKey).Value);
         Assert.InRange(notification.DisplayDate, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow);
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
@@ -21,6 +22,7 @@ public sealed class Host : IDisposable
 {
     private readonly string folder = Directory.CreateTempSubdirectory().FullName;
     private readonly TextWriter console = Console.Out;
+    private readonly CultureInfo culture = CultureInfo.CurrentCulture;
     public readonly StringWriter Output = new StringWriter();
     public readonly FileAppStateStore State;
 
@@ -79,6 +81,7 @@ public sealed class Host : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        CultureInfo.CurrentCulture = culture;
         Directory.Delete(folder, true);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using Addon.Interfaces.V3;
 using Addon.Interfaces.V4;
@@ -66,7 +67,7 @@ public sealed class NoticeTests : IDisposable
         Assert.Equal("Text Editor", notification.ShortDescription);
         Assert.Equal("Text Editor", notification.ToastDescription);
         Assert.Equal("Crash of Text Editor", notification.ToastTitle);
-        Assert.Equal(host.State.RequestEntry(TestInterfaces.displayDateKey).Value, notification.DisplayDate.ToString("yyyy-MM-ddTHH:mm:ssZ"));
+        Assert.Equal(host.State.RequestEntry(TestInterfaces.displayDateKey).Value, notification.DisplayDate.ToString("yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture));
     }
 
     [Fact]

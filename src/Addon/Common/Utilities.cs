@@ -127,7 +127,7 @@ namespace Addon.Common
         public static Tuple<bool, DateTime> ParseISO8601(string text)
         {
             DateTime date;
-            bool parsed = DateTime.TryParseExact(text, "yyyy-MM-ddTHH:mm:ssZ", CultureInfo.CurrentCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out date);
+            bool parsed = DateTime.TryParseExact(text, "yyyy-MM-ddTHH:mm:ssZ", CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out date);
             return new Tuple<bool, DateTime>(parsed, date);
         }
     }
