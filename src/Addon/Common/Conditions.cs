@@ -12,13 +12,13 @@ namespace Addon.Common
       get
       {
         // Every read returns the same single builder instead of creating one.
-        return d.j.Common.Condition.Builder;
+        return Startup.Condition.Builder;
       }
     }
   }
 }
 
-namespace d.j.Common
+namespace Addon.Common.Startup
 {
   internal static class Condition
   {

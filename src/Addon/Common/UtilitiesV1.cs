@@ -21,14 +21,14 @@ namespace Addon.Common
         }
 
         /// <summary>
-        /// The one V1 parameter agent of the process, started by d.j.Common.UtilitiesV1.
+        /// The one V1 parameter agent of the process, started by Startup.UtilitiesV1.
         /// </summary>
         [CompilationMapping(SourceConstructFlags.Value)]
         public static FSharpMailboxProcessor<LoadParameterMsgs> ParameterStateV1
         {
             get
             {
-                return d.j.Common.UtilitiesV1.ParameterMessageAgent;
+                return Startup.UtilitiesV1.ParameterMessageAgent;
             }
         }
     }

@@ -25,14 +25,14 @@ namespace Addon.Common
         }
 
         /// <summary>
-        /// The one V4 parameter agent of the process, started by d.j.Common.UtilitiesV4.
+        /// The one V4 parameter agent of the process, started by Startup.UtilitiesV4.
         /// </summary>
         [CompilationMapping(SourceConstructFlags.Value)]
         public static FSharpMailboxProcessor<LoadParameterMsgsV4> ParameterStateV4
         {
             get
             {
-                return d.j.Common.UtilitiesV4.ParameterMessageAgent;
+                return Startup.UtilitiesV4.ParameterMessageAgent;
             }
         }
     }

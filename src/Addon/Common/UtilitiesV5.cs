@@ -15,13 +15,5 @@ namespace Addon.Common
             {
             }
         }
-
-        /// <summary>
-        /// The body of the V5 parameter agent that d.j.Common.UtilitiesV5 starts.
-        /// </summary>
-        [Serializable]
-        internal sealed class fe : ParameterAgentBody<LoadParameterMsgsV5, LoadParametersV5>
-        {
-        }
     }
 }

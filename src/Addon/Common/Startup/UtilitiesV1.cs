@@ -3,7 +3,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using LoadParameterMsgs = global::Addon.Common.UtilitiesV1.LoadParameterMsgs;
 
-namespace d.j.Common
+namespace Addon.Common.Startup
 {
     internal static class UtilitiesV1
     {

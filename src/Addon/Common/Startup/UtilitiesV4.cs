@@ -3,7 +3,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using LoadParameterMsgsV4 = global::Addon.Common.UtilitiesV4.LoadParameterMsgsV4;
 
-namespace d.j.Common
+namespace Addon.Common.Startup
 {
     internal static class UtilitiesV4
     {

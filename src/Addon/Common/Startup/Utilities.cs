@@ -1,4 +1,4 @@
-namespace d.j.Common
+namespace Addon.Common.Startup
 {
   internal static class Utilities
   {

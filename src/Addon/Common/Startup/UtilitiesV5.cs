@@ -3,7 +3,7 @@ using Microsoft.FSharp.Control;
 using Microsoft.FSharp.Core;
 using LoadParameterMsgsV5 = global::Addon.Common.UtilitiesV5.LoadParameterMsgsV5;
 
-namespace d.j.Common
+namespace Addon.Common.Startup
 {
     internal static class UtilitiesV5
     {
@@ -13,7 +13,7 @@ namespace d.j.Common
         /// </summary>
         internal static readonly FSharpMailboxProcessor<LoadParameterMsgsV5> ParameterMessageAgent =
             FSharpMailboxProcessor<LoadParameterMsgsV5>.Start(
-                new global::Addon.Common.UtilitiesV5.fe(),
+                new global::Addon.Common.ParameterAgentBody<LoadParameterMsgsV5, global::Addon.Interfaces.V5.LoadParametersV5>(),
                 FSharpOption<CancellationToken>.None);
 
         /// <summary>
