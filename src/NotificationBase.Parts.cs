@@ -66,12 +66,12 @@ public static partial class NotificationBase
     }
     internal sealed partial class BuildHtmlContinuation
     {
-        internal BuildHtmlContinuation(NotificationBase.ToolboxNotificationBase @this, LoadParametersV4 loadParameters, IToolboxCustomNotificationV4 notification, TestInterfaces.TriggerInfo _arg1, Assembly assembly)
+        internal BuildHtmlContinuation(NotificationBase.ToolboxNotificationBase @this, LoadParametersV4 loadParameters, IToolboxCustomNotificationV4 notification, TestInterfaces.TriggerInfo triggerInfo, Assembly assembly)
         {
             this.@this = @this;
             this.loadParameters = loadParameters;
             this.notification = notification;
-            this._arg1 = _arg1;
+            this.triggerInfo = triggerInfo;
             this.assembly = assembly;
         }
     }

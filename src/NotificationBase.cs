@@ -856,12 +856,12 @@ public static partial class NotificationBase
     /// arguments through this wrapper, and its sibling wrappers differ only in name.
     /// </summary>
     [Serializable]
-    internal sealed class StringResultWrapperA : FSharpFunc<string, string>
+    internal sealed class StringResultWrapper : FSharpFunc<string, string>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, string> inner;
         [DebuggerNonUserCode]
-        internal StringResultWrapperA(FSharpFunc<string, string> inner)
+        internal StringResultWrapper(FSharpFunc<string, string> inner)
         {
             this.inner = inner;
         }
@@ -883,7 +883,7 @@ public static partial class NotificationBase
         public override FSharpFunc<string, string> Invoke(int arg20)
         {
             FSharpFunc<string, string> clo = this.inner.Invoke(arg20);
-            return new NotificationBase.StringResultWrapperA(clo);
+            return new NotificationBase.StringResultWrapper(clo);
         }
     }
     [Serializable]
@@ -970,7 +970,7 @@ public static partial class NotificationBase
                     // The DoNotTrigger text uses "%s : %s", with a space before the colon, for
                     // example "reason : detail". The Action and Except branches use "%s: %s".
                     FSharpFunc<string, FSharpFunc<string, string>> format = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("%s : %s"));
-                    logger.Invoke(FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.StringFormatWrapperD(format), item2, value));
+                    logger.Invoke(FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.OutcomeReasonFormat(format), item2, value));
                 }
                 // Telemetry receives the reason and the optional detail as given. The properties
                 // map is always None here.
@@ -992,7 +992,7 @@ public static partial class NotificationBase
                 {
                     string value2 = item4.Value;
                     FSharpFunc<string, FSharpFunc<string, string>> format = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("%s: %s"));
-                    logger.Invoke(FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.StringFormatWrapperF(format), item5.ToString(), value2));
+                    logger.Invoke(FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.OutcomeActionFormat(format), item5.ToString(), value2));
                 }
                 FSharpFunc<string, FSharpOption<string>>.InvokeFast<FSharpOption<FSharpMap<string, string>>, Unit>(telemetryAction, item5.ToString(), item4, null);
             }
@@ -1007,7 +1007,7 @@ public static partial class NotificationBase
             // exception text".
             FSharpFunc<Exception, string>.InvokeFast<Unit>(telemetryException, item7, item6);
             FSharpFunc<string, FSharpFunc<string, string>> format = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("%s: %s"));
-            logger.Invoke(FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.StringFormatWrapperE(format), item6, item7.ToString()));
+            logger.Invoke(FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.OutcomeExceptionFormat(format), item6, item7.ToString()));
         }
     }
     /// <summary>
@@ -1100,7 +1100,7 @@ public static partial class NotificationBase
             1,
             1
         })]
-        public abstract FSharpChoice<TestInterfaces.TriggerInfo, ChoiceMessage> checkTriggering(LoadParametersV4 p0, IToolboxCustomNotificationV4 p1);
+        public abstract FSharpChoice<TestInterfaces.TriggerInfo, ChoiceMessage> checkTriggering(LoadParametersV4 loadParameters, IToolboxCustomNotificationV4 notification);
         [CompilationArgumentCounts(new int[]
         {
             1,
@@ -1108,7 +1108,7 @@ public static partial class NotificationBase
             1,
             1
         })]
-        public abstract FSharpChoice<Unit, ChoiceMessage> handleAction(string p0, IEnumerable<Tuple<string, string>> p1, LoadParametersV4 p2, IToolboxCustomNotificationV4 p3);
+        public abstract FSharpChoice<Unit, ChoiceMessage> handleAction(string notificationEvent, IEnumerable<Tuple<string, string>> arguments, LoadParametersV4 loadParameters, IToolboxCustomNotificationV4 notification);
         [CompilationArgumentCounts(new int[]
         {
             1,
@@ -1116,7 +1116,7 @@ public static partial class NotificationBase
             1,
             1
         })]
-        public abstract FSharpChoice<string, ChoiceMessage> buildHtml(LoadParametersV4 p0, IToolboxCustomNotificationV4 p1, Assembly p2, TestInterfaces.TriggerInfo p3);
+        public abstract FSharpChoice<string, ChoiceMessage> buildHtml(LoadParametersV4 loadParameters, IToolboxCustomNotificationV4 notification, Assembly assembly, TestInterfaces.TriggerInfo triggerInfo);
         DateTime IToolboxCustomNotificationV4.DisplayDate
         {
             get
@@ -1246,7 +1246,7 @@ public static partial class NotificationBase
             {
                 // PostAndReply without a timeout blocks the calling thread until the parameter
                 // agent replies.
-                FSharpOption<LoadParametersV4> fSharpOption = NotificationBase.parameterState.PostAndReply<FSharpOption<LoadParametersV4>>(new NotificationBase.GetAdapterParametersRequest(), null);
+                FSharpOption<LoadParametersV4> fSharpOption = NotificationBase.parameterState.PostAndReply<FSharpOption<LoadParametersV4>>(new NotificationBase.GetAdapterParametersForStatusRequest(), null);
                 bool flag = fSharpOption != null;
                 ToolboxNotificationStatusV3 result;
                 if (flag)
@@ -1360,7 +1360,7 @@ public static partial class NotificationBase
                             // A reason with detail becomes "reason: detail". For example, reason
                             // "failure_missing_resource" with detail "page.html" gives
                             // "failure_missing_resource: page.html".
-                            result = new Tuple<bool, string>(false, FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.StringFormatWrapperB(format), item2, value));
+                            result = new Tuple<bool, string>(false, FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.LoadReasonFormat(format), item2, value));
                             return result;
                         }
                         else
@@ -1379,7 +1379,7 @@ public static partial class NotificationBase
                             FSharpFunc<string, FSharpFunc<string, string>> format = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("%s: %s"));
                             // An Action outcome also reports false, using the action's ToString
                             // text in place of a reason.
-                            result = new Tuple<bool, string>(false, FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.StringFormatWrapperC(format), item5.ToString(), value2));
+                            result = new Tuple<bool, string>(false, FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.LoadActionFormat(format), item5.ToString(), value2));
                             return result;
                         }
                     }
@@ -1496,13 +1496,13 @@ public static partial class NotificationBase
     }
     /// <summary>
     /// Message factory for the parameter mailbox that wraps the reply channel in a GetAdapters
-    /// message. GetAdapterParametersRequestV4 is identical.
+    /// message. GetAdapterParametersForCallbackRequest is identical.
     /// </summary>
     [Serializable]
-    internal sealed class GetAdapterParametersRequest : FSharpFunc<FSharpAsyncReplyChannel<FSharpOption<LoadParametersV4>>, LoadParameterMsgsV4>
+    internal sealed class GetAdapterParametersForStatusRequest : FSharpFunc<FSharpAsyncReplyChannel<FSharpOption<LoadParametersV4>>, LoadParameterMsgsV4>
     {
         [DebuggerNonUserCode]
-        internal GetAdapterParametersRequest()
+        internal GetAdapterParametersForStatusRequest()
         {
         }
         public override LoadParameterMsgsV4 Invoke(FSharpAsyncReplyChannel<FSharpOption<LoadParametersV4>> rc)
@@ -1552,29 +1552,29 @@ public static partial class NotificationBase
     internal sealed partial class BuildHtmlContinuation : FSharpFunc<string, FSharpChoice<Unit, ChoiceMessage>>
     {
         /// <summary>
-        /// Closure state for the buildHtml step. _arg1 is the trigger info that checkTriggering
-        /// returned, and assembly is the one used for the title lookup.
+        /// Closure state for the buildHtml step. triggerInfo is what checkTriggering returned, and
+        /// assembly is the one used for the title lookup.
         /// </summary>
         public NotificationBase.ToolboxNotificationBase @this;
         public LoadParametersV4 loadParameters;
         public IToolboxCustomNotificationV4 notification;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public TestInterfaces.TriggerInfo _arg1;
+        public TestInterfaces.TriggerInfo triggerInfo;
         public Assembly assembly;
         public override FSharpChoice<Unit, ChoiceMessage> Invoke(string title)
         {
             // buildHtml runs only after a title was found. Its HTML, together with that title,
             // feeds BuildAddonStateFunction.
-            return FSharpx.Choice.bind<string, Unit, ChoiceMessage>(new NotificationBase.BuildAddonStateFunction(this._arg1, title), this.@this.buildHtml(this.loadParameters, this.notification, this.assembly, this._arg1));
+            return FSharpx.Choice.bind<string, Unit, ChoiceMessage>(new NotificationBase.BuildAddonStateFunction(this.triggerInfo, title), this.@this.buildHtml(this.loadParameters, this.notification, this.assembly, this.triggerInfo));
         }
     }
     [Serializable]
-    internal sealed class StringResultWrapperB : FSharpFunc<string, string>
+    internal sealed class TitleWarningFormatRest : FSharpFunc<string, string>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, string> inner;
         [DebuggerNonUserCode]
-        internal StringResultWrapperB(FSharpFunc<string, string> inner)
+        internal TitleWarningFormatRest(FSharpFunc<string, string> inner)
         {
             this.inner = inner;
         }
@@ -1588,19 +1588,19 @@ public static partial class NotificationBase
     /// %s_%s_missing" that means language first, then "CrashTitle".
     /// </summary>
     [Serializable]
-    internal sealed class StringFormatWrapper : FSharpFunc<string, FSharpFunc<string, string>>
+    internal sealed class TitleWarningFormat : FSharpFunc<string, FSharpFunc<string, string>>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, FSharpFunc<string, string>> inner;
         [DebuggerNonUserCode]
-        internal StringFormatWrapper(FSharpFunc<string, FSharpFunc<string, string>> inner)
+        internal TitleWarningFormat(FSharpFunc<string, FSharpFunc<string, string>> inner)
         {
             this.inner = inner;
         }
         public override FSharpFunc<string, string> Invoke(string arg10)
         {
             FSharpFunc<string, string> clo = this.inner.Invoke(arg10);
-            return new NotificationBase.StringResultWrapperB(clo);
+            return new NotificationBase.TitleWarningFormatRest(clo);
         }
     }
     /// <summary>
@@ -1627,10 +1627,10 @@ public static partial class NotificationBase
         }
     }
     [Serializable]
-    internal sealed class LoggerFromParametersV1 : FSharpFunc<LoadParametersV1, ILoggerAdapterV1>
+    internal sealed class WarnLoggerFromParameters : FSharpFunc<LoadParametersV1, ILoggerAdapterV1>
     {
         [DebuggerNonUserCode]
-        internal LoggerFromParametersV1()
+        internal WarnLoggerFromParameters()
         {
         }
         public override ILoggerAdapterV1 Invoke(LoadParametersV1 p)
@@ -1640,13 +1640,13 @@ public static partial class NotificationBase
     }
     /// <summary>
     /// Factory for the V1 parameter agent, used only by the warning log in the title fallback.
-    /// GetAdaptersMessageFactoryFallback is the same for the info log.
+    /// GetAdaptersMessageFactoryForInfo is the same for the info log.
     /// </summary>
     [Serializable]
-    internal sealed class GetAdaptersMessageFactoryV1 : FSharpFunc<FSharpAsyncReplyChannel<FSharpOption<LoadParametersV1>>, LoadParameterMsgs>
+    internal sealed class GetAdaptersMessageFactoryForWarn : FSharpFunc<FSharpAsyncReplyChannel<FSharpOption<LoadParametersV1>>, LoadParameterMsgs>
     {
         [DebuggerNonUserCode]
-        internal GetAdaptersMessageFactoryV1()
+        internal GetAdaptersMessageFactoryForWarn()
         {
         }
         public override LoadParameterMsgs Invoke(FSharpAsyncReplyChannel<FSharpOption<LoadParametersV1>> rc)
@@ -1674,10 +1674,10 @@ public static partial class NotificationBase
         }
     }
     [Serializable]
-    internal sealed class LoggerFromParametersFallback : FSharpFunc<LoadParametersV1, ILoggerAdapterV1>
+    internal sealed class InfoLoggerFromParameters : FSharpFunc<LoadParametersV1, ILoggerAdapterV1>
     {
         [DebuggerNonUserCode]
-        internal LoggerFromParametersFallback()
+        internal InfoLoggerFromParameters()
         {
         }
         public override ILoggerAdapterV1 Invoke(LoadParametersV1 p)
@@ -1686,10 +1686,10 @@ public static partial class NotificationBase
         }
     }
     [Serializable]
-    internal sealed class GetAdaptersMessageFactoryFallback : FSharpFunc<FSharpAsyncReplyChannel<FSharpOption<LoadParametersV1>>, LoadParameterMsgs>
+    internal sealed class GetAdaptersMessageFactoryForInfo : FSharpFunc<FSharpAsyncReplyChannel<FSharpOption<LoadParametersV1>>, LoadParameterMsgs>
     {
         [DebuggerNonUserCode]
-        internal GetAdaptersMessageFactoryFallback()
+        internal GetAdaptersMessageFactoryForInfo()
         {
         }
         public override LoadParameterMsgs Invoke(FSharpAsyncReplyChannel<FSharpOption<LoadParametersV1>> rc)
@@ -1724,15 +1724,15 @@ public static partial class NotificationBase
             {
                 // For language "fr" this gives "warning: fr_CrashTitle_missing".
                 FSharpFunc<string, FSharpFunc<string, string>> format = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("warning: %s_%s_missing"));
-                string msg = FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.StringFormatWrapper(format), text, "CrashTitle");
+                string msg = FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.TitleWarningFormat(format), text, "CrashTitle");
                 // Both log lines go through the V1 parameter agent. If that agent holds no
                 // parameters, Map yields None and Iterate logs nothing, and the "en" lookup still
                 // runs.
-                OptionModule.Iterate<ILoggerAdapterV1>(new NotificationBase.WarnLogAction(this.notification, msg), OptionModule.Map<LoadParametersV1, ILoggerAdapterV1>(new NotificationBase.LoggerFromParametersV1(), Addon.Common.UtilitiesV1.ParameterStateV1.PostAndReply<FSharpOption<LoadParametersV1>>(new NotificationBase.GetAdaptersMessageFactoryV1(), null)));
+                OptionModule.Iterate<ILoggerAdapterV1>(new NotificationBase.WarnLogAction(this.notification, msg), OptionModule.Map<LoadParametersV1, ILoggerAdapterV1>(new NotificationBase.WarnLoggerFromParameters(), Addon.Common.UtilitiesV1.ParameterStateV1.PostAndReply<FSharpOption<LoadParametersV1>>(new NotificationBase.GetAdaptersMessageFactoryForWarn(), null)));
                 // The fallback language is always "en", so this logs "Attempting to retrieve
                 // default language: en".
                 string msg2 = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, string>>(new PrintfFormat<FSharpFunc<string, string>, Unit, string, string, string>("Attempting to retrieve default language: %s")).Invoke("en");
-                OptionModule.Iterate<ILoggerAdapterV1>(new NotificationBase.InfoLogAction(this.notification, msg2), OptionModule.Map<LoadParametersV1, ILoggerAdapterV1>(new NotificationBase.LoggerFromParametersFallback(), Addon.Common.UtilitiesV1.ParameterStateV1.PostAndReply<FSharpOption<LoadParametersV1>>(new NotificationBase.GetAdaptersMessageFactoryFallback(), null)));
+                OptionModule.Iterate<ILoggerAdapterV1>(new NotificationBase.InfoLogAction(this.notification, msg2), OptionModule.Map<LoadParametersV1, ILoggerAdapterV1>(new NotificationBase.InfoLoggerFromParameters(), Addon.Common.UtilitiesV1.ParameterStateV1.PostAndReply<FSharpOption<LoadParametersV1>>(new NotificationBase.GetAdaptersMessageFactoryForInfo(), null)));
                 // The second lookup uses the same key and assembly as the first. Only the language
                 // changes.
                 choice = Addon.Common.Utilities.GetTranslation("CrashTitle", "en", executingAssembly);
@@ -1745,12 +1745,12 @@ public static partial class NotificationBase
         }
     }
     [Serializable]
-    internal sealed class StringResultWrapperC : FSharpFunc<string, string>
+    internal sealed class LoadReasonFormatRest : FSharpFunc<string, string>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, string> inner;
         [DebuggerNonUserCode]
-        internal StringResultWrapperC(FSharpFunc<string, string> inner)
+        internal LoadReasonFormatRest(FSharpFunc<string, string> inner)
         {
             this.inner = inner;
         }
@@ -1760,28 +1760,28 @@ public static partial class NotificationBase
         }
     }
     [Serializable]
-    internal sealed class StringFormatWrapperB : FSharpFunc<string, FSharpFunc<string, string>>
+    internal sealed class LoadReasonFormat : FSharpFunc<string, FSharpFunc<string, string>>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, FSharpFunc<string, string>> inner;
         [DebuggerNonUserCode]
-        internal StringFormatWrapperB(FSharpFunc<string, FSharpFunc<string, string>> inner)
+        internal LoadReasonFormat(FSharpFunc<string, FSharpFunc<string, string>> inner)
         {
             this.inner = inner;
         }
         public override FSharpFunc<string, string> Invoke(string arg10)
         {
             FSharpFunc<string, string> clo = this.inner.Invoke(arg10);
-            return new NotificationBase.StringResultWrapperC(clo);
+            return new NotificationBase.LoadReasonFormatRest(clo);
         }
     }
     [Serializable]
-    internal sealed class StringResultWrapperD : FSharpFunc<string, string>
+    internal sealed class LoadActionFormatRest : FSharpFunc<string, string>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, string> inner;
         [DebuggerNonUserCode]
-        internal StringResultWrapperD(FSharpFunc<string, string> inner)
+        internal LoadActionFormatRest(FSharpFunc<string, string> inner)
         {
             this.inner = inner;
         }
@@ -1791,26 +1791,26 @@ public static partial class NotificationBase
         }
     }
     [Serializable]
-    internal sealed class StringFormatWrapperC : FSharpFunc<string, FSharpFunc<string, string>>
+    internal sealed class LoadActionFormat : FSharpFunc<string, FSharpFunc<string, string>>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, FSharpFunc<string, string>> inner;
         [DebuggerNonUserCode]
-        internal StringFormatWrapperC(FSharpFunc<string, FSharpFunc<string, string>> inner)
+        internal LoadActionFormat(FSharpFunc<string, FSharpFunc<string, string>> inner)
         {
             this.inner = inner;
         }
         public override FSharpFunc<string, string> Invoke(string arg10)
         {
             FSharpFunc<string, string> clo = this.inner.Invoke(arg10);
-            return new NotificationBase.StringResultWrapperD(clo);
+            return new NotificationBase.LoadActionFormatRest(clo);
         }
     }
     [Serializable]
-    internal sealed class GetAdapterParametersRequestV4 : FSharpFunc<FSharpAsyncReplyChannel<FSharpOption<LoadParametersV4>>, LoadParameterMsgsV4>
+    internal sealed class GetAdapterParametersForCallbackRequest : FSharpFunc<FSharpAsyncReplyChannel<FSharpOption<LoadParametersV4>>, LoadParameterMsgsV4>
     {
         [DebuggerNonUserCode]
-        internal GetAdapterParametersRequestV4()
+        internal GetAdapterParametersForCallbackRequest()
         {
         }
         public override LoadParameterMsgsV4 Invoke(FSharpAsyncReplyChannel<FSharpOption<LoadParametersV4>> rc)
@@ -1956,7 +1956,7 @@ public static partial class NotificationBase
             IToolboxCustomNotificationV4 notification = this.@this;
             // This blocking lookup runs outside the TryWith below, so an exception thrown here
             // reaches whoever runs the async.
-            FSharpOption<LoadParametersV4> fSharpOption = NotificationBase.parameterState.PostAndReply<FSharpOption<LoadParametersV4>>(new NotificationBase.GetAdapterParametersRequestV4(), null);
+            FSharpOption<LoadParametersV4> fSharpOption = NotificationBase.parameterState.PostAndReply<FSharpOption<LoadParametersV4>>(new NotificationBase.GetAdapterParametersForCallbackRequest(), null);
             bool flag = fSharpOption != null;
             FSharpAsync<Unit> result;
             if (flag)
@@ -1983,12 +1983,12 @@ public static partial class NotificationBase
         }
     }
     [Serializable]
-    internal sealed class StringResultWrapperE : FSharpFunc<string, string>
+    internal sealed class OutcomeReasonFormatRest : FSharpFunc<string, string>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, string> inner;
         [DebuggerNonUserCode]
-        internal StringResultWrapperE(FSharpFunc<string, string> inner)
+        internal OutcomeReasonFormatRest(FSharpFunc<string, string> inner)
         {
             this.inner = inner;
         }
@@ -1998,28 +1998,28 @@ public static partial class NotificationBase
         }
     }
     [Serializable]
-    internal sealed class StringFormatWrapperD : FSharpFunc<string, FSharpFunc<string, string>>
+    internal sealed class OutcomeReasonFormat : FSharpFunc<string, FSharpFunc<string, string>>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, FSharpFunc<string, string>> inner;
         [DebuggerNonUserCode]
-        internal StringFormatWrapperD(FSharpFunc<string, FSharpFunc<string, string>> inner)
+        internal OutcomeReasonFormat(FSharpFunc<string, FSharpFunc<string, string>> inner)
         {
             this.inner = inner;
         }
         public override FSharpFunc<string, string> Invoke(string arg10)
         {
             FSharpFunc<string, string> clo = this.inner.Invoke(arg10);
-            return new NotificationBase.StringResultWrapperE(clo);
+            return new NotificationBase.OutcomeReasonFormatRest(clo);
         }
     }
     [Serializable]
-    internal sealed class StringResultWrapperF : FSharpFunc<string, string>
+    internal sealed class OutcomeExceptionFormatRest : FSharpFunc<string, string>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, string> inner;
         [DebuggerNonUserCode]
-        internal StringResultWrapperF(FSharpFunc<string, string> inner)
+        internal OutcomeExceptionFormatRest(FSharpFunc<string, string> inner)
         {
             this.inner = inner;
         }
@@ -2029,28 +2029,28 @@ public static partial class NotificationBase
         }
     }
     [Serializable]
-    internal sealed class StringFormatWrapperE : FSharpFunc<string, FSharpFunc<string, string>>
+    internal sealed class OutcomeExceptionFormat : FSharpFunc<string, FSharpFunc<string, string>>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, FSharpFunc<string, string>> inner;
         [DebuggerNonUserCode]
-        internal StringFormatWrapperE(FSharpFunc<string, FSharpFunc<string, string>> inner)
+        internal OutcomeExceptionFormat(FSharpFunc<string, FSharpFunc<string, string>> inner)
         {
             this.inner = inner;
         }
         public override FSharpFunc<string, string> Invoke(string arg10)
         {
             FSharpFunc<string, string> clo = this.inner.Invoke(arg10);
-            return new NotificationBase.StringResultWrapperF(clo);
+            return new NotificationBase.OutcomeExceptionFormatRest(clo);
         }
     }
     [Serializable]
-    internal sealed class StringResultWrapperG : FSharpFunc<string, string>
+    internal sealed class OutcomeActionFormatRest : FSharpFunc<string, string>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, string> inner;
         [DebuggerNonUserCode]
-        internal StringResultWrapperG(FSharpFunc<string, string> inner)
+        internal OutcomeActionFormatRest(FSharpFunc<string, string> inner)
         {
             this.inner = inner;
         }
@@ -2060,19 +2060,19 @@ public static partial class NotificationBase
         }
     }
     [Serializable]
-    internal sealed class StringFormatWrapperF : FSharpFunc<string, FSharpFunc<string, string>>
+    internal sealed class OutcomeActionFormat : FSharpFunc<string, FSharpFunc<string, string>>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public FSharpFunc<string, FSharpFunc<string, string>> inner;
         [DebuggerNonUserCode]
-        internal StringFormatWrapperF(FSharpFunc<string, FSharpFunc<string, string>> inner)
+        internal OutcomeActionFormat(FSharpFunc<string, FSharpFunc<string, string>> inner)
         {
             this.inner = inner;
         }
         public override FSharpFunc<string, string> Invoke(string arg10)
         {
             FSharpFunc<string, string> clo = this.inner.Invoke(arg10);
-            return new NotificationBase.StringResultWrapperG(clo);
+            return new NotificationBase.OutcomeActionFormatRest(clo);
         }
     }
 }
