@@ -1068,14 +1068,14 @@ static public class NewAppCrash {
             // guid, counts as new and replaces the stored one at once. That write happens before
             // the app name is checked, so a crash later rejected for a missing name is still
             // remembered.
-            FSharpOption<string> latestGuid = appState.RequestEntry("notification.New.App.Crash.latest.guid");
+            FSharpOption<string> latestGuid = appState.RequestEntry(TestInterfaces.latestGuidKey);
             if (latestGuid != null && string.Equals(alert.Alert.Guid, latestGuid.Value)) {
                 isNewCrash = false;
             } else {
                 // Only one guid is kept. If an older crash becomes the newest again, for example
                 // after the newer one leaves the 30-day window, it is treated as new and its date
                 // and status are reset.
-                appState.AddEntry("notification.New.App.Crash.latest.guid", alert.Alert.Guid);
+                appState.AddEntry(TestInterfaces.latestGuidKey, alert.Alert.Guid);
                 isNewCrash = true;
             }
             DateTime displayDate;
@@ -1083,15 +1083,15 @@ static public class NewAppCrash {
                 DateTime now = DateTime.UtcNow;
                 // The pattern writes "T" and "Z" as literal characters and keeps whole seconds
                 // only. A round trip through ParseISO8601 therefore loses any fractional seconds.
-                appState.AddEntry("notification.New.App.Crash.display.date", now.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
+                appState.AddEntry(TestInterfaces.displayDateKey, now.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
                 // A new crash clears the stored dismissed, archived or read status. The notice
                 // then starts fresh, even if the user acted on the previous crash.
-                appState.RemoveEntry("notification.New.App.Crash.status");
+                appState.RemoveEntry(TestInterfaces.statusKey);
                 displayDate = now;
             } else {
                 // For a crash already seen, the first-shown date is reused, so the date in the
                 // notice stays fixed across repeated checks.
-                FSharpOption<string> storedDate = appState.RequestEntry("notification.New.App.Crash.display.date");
+                FSharpOption<string> storedDate = appState.RequestEntry(TestInterfaces.displayDateKey);
                 if (storedDate != null) {
                     Tuple<bool, DateTime> parsed = Addon.Common.Utilities.ParseISO8601(storedDate.Value);
                     // Item1 is the parse success flag. If it is false, the stored text is unusable
@@ -1102,14 +1102,14 @@ static public class NewAppCrash {
                         // An unparsable stored date is replaced with now and saved. From this
                         // point the stored value can be parsed and stays stable.
                         DateTime now = DateTime.UtcNow;
-                        appState.AddEntry("notification.New.App.Crash.display.date", now.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
+                        appState.AddEntry(TestInterfaces.displayDateKey, now.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
                         displayDate = now;
                     }
                 } else {
                     // A known guid with no stored date, for example after that entry was removed
                     // on its own, gets the current time as its first-shown date.
                     DateTime now = DateTime.UtcNow;
-                    appState.AddEntry("notification.New.App.Crash.display.date", now.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
+                    appState.AddEntry(TestInterfaces.displayDateKey, now.ToString("yyyy-MM-ddTHH:mm:ssZ", System.Globalization.CultureInfo.InvariantCulture));
                     displayDate = now;
                 }
             }
@@ -1884,7 +1884,7 @@ static public class NewAppCrash {
                 OptionModule.Iterate<Tuple<AddOn.Interfaces.V1.ITelemetryAdapterV1, AddOn.Interfaces.V1.ILoggerAdapterV1>>(new LogDismissed(notification, action, text, metaData), OptionModule.Map<Addon.Interfaces.V4.LoadParametersV4, Tuple<AddOn.Interfaces.V1.ITelemetryAdapterV1, AddOn.Interfaces.V1.ILoggerAdapterV1>>(new DismissedAdaptersOf(), Addon.Common.UtilitiesV4.ParameterStateV4.PostAndReply<FSharpOption<Addon.Interfaces.V4.LoadParametersV4>>(new DismissedParametersRequest(), null)));
                 // The status is written after logging. A new crash guid removes it again in
                 // TriggerForCrash.
-                appState.AddEntry("notification.New.App.Crash.status", "dismissed");
+                appState.AddEntry(TestInterfaces.statusKey, "dismissed");
                 result = null;
             } else if (string.Equals(notificationEvent, "archive")) {
                 // Archive and read track no click. They only log, send action telemetry and store
@@ -1893,14 +1893,14 @@ static public class NewAppCrash {
                 text = FSharpOption<string>.Some("archived");
                 metaData = null;
                 OptionModule.Iterate<Tuple<AddOn.Interfaces.V1.ITelemetryAdapterV1, AddOn.Interfaces.V1.ILoggerAdapterV1>>(new LogArchived(notification, action, text, metaData), OptionModule.Map<Addon.Interfaces.V4.LoadParametersV4, Tuple<AddOn.Interfaces.V1.ITelemetryAdapterV1, AddOn.Interfaces.V1.ILoggerAdapterV1>>(new ArchivedAdaptersOf(), Addon.Common.UtilitiesV4.ParameterStateV4.PostAndReply<FSharpOption<Addon.Interfaces.V4.LoadParametersV4>>(new ArchivedParametersRequest(), null)));
-                appState.AddEntry("notification.New.App.Crash.status", "archived");
+                appState.AddEntry(TestInterfaces.statusKey, "archived");
                 result = null;
             } else if (string.Equals(notificationEvent, "read")) {
                 action = Addon.Common.Utilities.AddonActionStrings.SetAppstateValue;
                 text = FSharpOption<string>.Some("read");
                 metaData = null;
                 OptionModule.Iterate<Tuple<AddOn.Interfaces.V1.ITelemetryAdapterV1, AddOn.Interfaces.V1.ILoggerAdapterV1>>(new LogRead(notification, action, text, metaData), OptionModule.Map<Addon.Interfaces.V4.LoadParametersV4, Tuple<AddOn.Interfaces.V1.ITelemetryAdapterV1, AddOn.Interfaces.V1.ILoggerAdapterV1>>(new ReadAdaptersOf(), Addon.Common.UtilitiesV4.ParameterStateV4.PostAndReply<FSharpOption<Addon.Interfaces.V4.LoadParametersV4>>(new ReadParametersRequest(), null)));
-                appState.AddEntry("notification.New.App.Crash.status", "read");
+                appState.AddEntry(TestInterfaces.statusKey, "read");
                 result = null;
             } else if (string.Equals(notificationEvent, "app_crash")) {
                 telemetry = loadParameters.telemetryAdapter;

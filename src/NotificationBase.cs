@@ -1259,7 +1259,7 @@ public static partial class NotificationBase
                     {
                         FSharpOption<IAppStateDataStoreAdapterV1> fSharpOption4 = fSharpOption3;
                         IAppStateDataStoreAdapterV1 value2 = fSharpOption4.Value;
-                        FSharpOption<string> fSharpOption5 = value2.RequestEntry("notification.New.App.Crash.status");
+                        FSharpOption<string> fSharpOption5 = value2.RequestEntry(TestInterfaces.statusKey);
                         bool flag3 = fSharpOption5 != null;
                         if (flag3)
                         {

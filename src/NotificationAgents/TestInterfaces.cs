@@ -33,15 +33,15 @@ public static class TestInterfaces
     /// </summary>
     [Literal]
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    public const string @statusKey = "notification.New.App.Crash.status";
+    public const string statusKey = "notification.New.App.Crash.status";
 
     [Literal]
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    public const string @displayDateKey = "notification.New.App.Crash.display.date";
+    public const string displayDateKey = "notification.New.App.Crash.display.date";
 
     [Literal]
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    public const string @latestGuidKey = "notification.New.App.Crash.latest.guid";
+    public const string latestGuidKey = "notification.New.App.Crash.latest.guid";
 
     /// <summary>
     /// Matches the language code case-insensitively, but only whole codes: "EN" gets "M/d/yyyy h:mm
