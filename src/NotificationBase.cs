@@ -97,15 +97,13 @@ public static partial class NotificationBase
                     // CompareRecords. Under CompareOrdinal a null string sorts before any non-null
                     // string.
                     int num = string.CompareOrdinal(this.html, obj.html);
-                    bool flag = num < 0;
-                    if (flag)
+                    if (num < 0)
                     {
                         return num;
                     }
                     else
                     {
-                        bool flag2 = num > 0;
-                        if (flag2)
+                        if (num > 0)
                         {
                             return num;
                         }
@@ -123,8 +121,7 @@ public static partial class NotificationBase
             }
             else
             {
-                bool flag3 = obj != null;
-                if (flag3)
+                if (obj != null)
                 {
                     return -1;
                 }
@@ -145,18 +142,16 @@ public static partial class NotificationBase
             AddonStateRecord addonStateRecord = (AddonStateRecord)obj;
             if (this != null)
             {
-                if ((AddonStateRecord)obj != null)
+                if (addonStateRecord != null)
                 {
                     int num = string.CompareOrdinal(this.html, addonStateRecord.html);
-                    bool flag = num < 0;
-                    if (flag)
+                    if (num < 0)
                     {
                         return num;
                     }
                     else
                     {
-                        bool flag2 = num > 0;
-                        if (flag2)
+                        if (num > 0)
                         {
                             return num;
                         }
@@ -176,8 +171,7 @@ public static partial class NotificationBase
             }
             else
             {
-                bool flag3 = (AddonStateRecord)obj != null;
-                if (flag3)
+                if (addonStateRecord != null)
                 {
                     return -1;
                 }
@@ -189,15 +183,11 @@ public static partial class NotificationBase
         }
         public int GetHashCode(IEqualityComparer comp)
         {
-            int result;
-
             if (this != null)
             {
-                result = NotificationBase.GetRecordHashCode(comp, this, null);
-                return result;
+                return NotificationBase.GetRecordHashCode(comp, this, null);
             }
-            result = 0;
-            return result;
+            return 0;
         }
         public override sealed int GetHashCode()
         {
@@ -209,8 +199,7 @@ public static partial class NotificationBase
             if (this != null)
             {
                 AddonStateRecord addonStateRecord = obj as AddonStateRecord;
-                bool flag = addonStateRecord != null;
-                if (flag)
+                if (addonStateRecord != null)
                 {
                     // string.Equals is ordinal and handles nulls, which matches the
                     // string.GetHashCode calls in GetRecordHashCode, so equal records always hash
@@ -260,16 +249,13 @@ public static partial class NotificationBase
         public override sealed bool Equals(object obj)
         {
             AddonStateRecord addonStateRecord = obj as AddonStateRecord;
-            bool result;
             if (addonStateRecord != null)
             {
                 // Only another AddonStateRecord can be equal. Any other type and null both give
                 // false.
-                result = this.Equals(addonStateRecord);
-                return result;
+                return this.Equals(addonStateRecord);
             }
-            result = false;
-            return result;
+            return false;
         }
     }
     /// <summary>
@@ -287,61 +273,53 @@ public static partial class NotificationBase
     internal static int CompareRecords(NotificationBase.AddonStateRecord @this, NotificationBase.AddonStateRecord obj, Unit unitVar)
     {
         int num = string.CompareOrdinal(@this.title, obj.title);
-        bool flag = num < 0;
         int result;
-        if (flag)
+        if (num < 0)
         {
             result = num;
         }
         else
         {
-            bool flag2 = num > 0;
-            if (flag2)
+            if (num > 0)
             {
                 result = num;
             }
             else
             {
                 int num2 = string.CompareOrdinal(@this.shortDescription, obj.shortDescription);
-                bool flag3 = num2 < 0;
-                if (flag3)
+                if (num2 < 0)
                 {
                     result = num2;
                 }
                 else
                 {
-                    bool flag4 = num2 > 0;
-                    if (flag4)
+                    if (num2 > 0)
                     {
                         result = num2;
                     }
                     else
                     {
                         int num3 = string.CompareOrdinal(@this.toastDescription, obj.toastDescription);
-                        bool flag5 = num3 < 0;
-                        if (flag5)
+                        if (num3 < 0)
                         {
                             result = num3;
                         }
                         else
                         {
-                            bool flag6 = num3 > 0;
-                            if (flag6)
+                            if (num3 > 0)
                             {
                                 result = num3;
                             }
                             else
                             {
                                 int num4 = string.CompareOrdinal(@this.toastTitle, obj.toastTitle);
-                                bool flag7 = num4 < 0;
-                                if (flag7)
+                                if (num4 < 0)
                                 {
                                     result = num4;
                                 }
                                 else
                                 {
-                                    bool flag8 = num4 > 0;
-                                    if (flag8)
+                                    if (num4 > 0)
                                     {
                                         result = num4;
                                     }
@@ -360,70 +338,62 @@ public static partial class NotificationBase
         }
         return result;
     }
-    internal static int CompareRecordsWithComparer(IComparer comp, NotificationBase.AddonStateRecord @this, NotificationBase.AddonStateRecord objTemp, Unit unitVar)
+    internal static int CompareRecordsWithComparer(IComparer comp, NotificationBase.AddonStateRecord @this, NotificationBase.AddonStateRecord obj, Unit unitVar)
     {
-        int num = string.CompareOrdinal(@this.title, objTemp.title);
-        bool flag = num < 0;
+        int num = string.CompareOrdinal(@this.title, obj.title);
         int result;
-        if (flag)
+        if (num < 0)
         {
             result = num;
         }
         else
         {
-            bool flag2 = num > 0;
-            if (flag2)
+            if (num > 0)
             {
                 result = num;
             }
             else
             {
-                int num2 = string.CompareOrdinal(@this.shortDescription, objTemp.shortDescription);
-                bool flag3 = num2 < 0;
-                if (flag3)
+                int num2 = string.CompareOrdinal(@this.shortDescription, obj.shortDescription);
+                if (num2 < 0)
                 {
                     result = num2;
                 }
                 else
                 {
-                    bool flag4 = num2 > 0;
-                    if (flag4)
+                    if (num2 > 0)
                     {
                         result = num2;
                     }
                     else
                     {
-                        int num3 = string.CompareOrdinal(@this.toastDescription, objTemp.toastDescription);
-                        bool flag5 = num3 < 0;
-                        if (flag5)
+                        int num3 = string.CompareOrdinal(@this.toastDescription, obj.toastDescription);
+                        if (num3 < 0)
                         {
                             result = num3;
                         }
                         else
                         {
-                            bool flag6 = num3 > 0;
-                            if (flag6)
+                            if (num3 > 0)
                             {
                                 result = num3;
                             }
                             else
                             {
-                                int num4 = string.CompareOrdinal(@this.toastTitle, objTemp.toastTitle);
-                                bool flag7 = num4 < 0;
-                                if (flag7)
+                                int num4 = string.CompareOrdinal(@this.toastTitle, obj.toastTitle);
+                                if (num4 < 0)
                                 {
                                     result = num4;
                                 }
                                 else
                                 {
-                                    bool flag8 = num4 > 0;
-                                    if (flag8)
+                                    if (num4 > 0)
                                     {
                                         result = num4;
                                     }
                                     else
                                     {
-                                        result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<DateTime>(comp, @this.displayDate, objTemp.displayDate);
+                                        result = LanguagePrimitives.HashCompare.GenericComparisonWithComparerIntrinsic<DateTime>(comp, @this.displayDate, obj.displayDate);
                                     }
                                 }
                             }
@@ -546,9 +516,8 @@ public static partial class NotificationBase
             [DebuggerNonUserCode]
             get
             {
-                bool flag = this is AddonState.GetState;
                 int result;
-                if (flag)
+                if (this is AddonState.GetState)
                 {
                     result = 1;
                 }
@@ -574,13 +543,10 @@ public static partial class NotificationBase
         /// </summary>
         public int GetHashCode(IEqualityComparer comp)
         {
-            int result;
-
             if (this != null)
             {
                 int num = 0;
-                bool flag = this is AddonState.SetState;
-                if (flag)
+                if (this is AddonState.SetState)
                 {
                     AddonState.SetState setState = (AddonState.SetState)this;
 
@@ -588,19 +554,16 @@ public static partial class NotificationBase
                     AddonStateRecord addonStateRecord = setState.item;
 
                     num = -1640531527 + (addonStateRecord.GetHashCode(comp) + ((num << 6) + (num >> 2)));
-                    result = num;
-                    return result;
+                    return num;
                 }
 
                 AddonState.GetState getState = (AddonState.GetState)this;
 
                 num = 1;
                 num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<FSharpAsyncReplyChannel<FSharpOption<AddonStateRecord>>>(comp, getState.item) + ((num << 6) + (num >> 2)));
-                result = num;
-                return result;
+                return num;
             }
-            result = 0;
-            return result;
+            return 0;
         }
         public override sealed int GetHashCode()
         {
@@ -613,15 +576,11 @@ public static partial class NotificationBase
                 AddonState addonState = obj as AddonState;
                 if (addonState != null)
                 {
-                    int num = this.Tag;
-                    int num2 = addonState.Tag;
                     // Messages of different cases are never equal. Messages of the same case
                     // compare their payloads.
-                    if (num == num2)
+                    if (this.Tag == addonState.Tag)
                     {
-                        bool flag = this is AddonState.SetState;
-                        bool result;
-                        if (flag)
+                        if (this is AddonState.SetState)
                         {
                             AddonState.SetState setState = (AddonState.SetState)this;
 
@@ -629,8 +588,7 @@ public static partial class NotificationBase
 
                             AddonStateRecord addonStateRecord = setState.item;
                             AddonStateRecord addonStateRecord2 = setState2.item;
-                            result = addonStateRecord.Equals(addonStateRecord2, comp);
-                            return result;
+                            return addonStateRecord.Equals(addonStateRecord2, comp);
                         }
                         AddonState.GetState getState = (AddonState.GetState)this;
 
@@ -638,15 +596,13 @@ public static partial class NotificationBase
 
                         // Two GetState messages are equal only when their reply channels are equal
                         // under generic equality.
-                        result = LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpAsyncReplyChannel<FSharpOption<AddonStateRecord>>>(comp, getState.item, getState2.item);
-                        return result;
+                        return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<FSharpAsyncReplyChannel<FSharpOption<AddonStateRecord>>>(comp, getState.item, getState2.item);
                     }
                     return false;
                 }
                 return false;
             }
-            bool result2 = obj == null;
-            return result2;
+            return obj == null;
         }
         public bool Equals(AddonState obj)
         {
@@ -654,44 +610,34 @@ public static partial class NotificationBase
             {
                 if (obj != null)
                 {
-                    int num = this.Tag;
-                    int num2 = obj.Tag;
-                    if (num == num2)
+                    if (this.Tag == obj.Tag)
                     {
-                        bool flag = this is AddonState.SetState;
-                        bool result;
-                        if (flag)
+                        if (this is AddonState.SetState)
                         {
                             AddonState.SetState setState = (AddonState.SetState)this;
 
                             AddonState.SetState setState2 = (AddonState.SetState)obj;
 
-                            result = setState.item.Equals(setState2.item);
-                            return result;
+                            return setState.item.Equals(setState2.item);
                         }
                         AddonState.GetState getState = (AddonState.GetState)this;
                         AddonState.GetState getState2 = (AddonState.GetState)obj;
-                        result = LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpAsyncReplyChannel<FSharpOption<AddonStateRecord>>>(getState.item, getState2.item);
-                        return result;
+                        return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpAsyncReplyChannel<FSharpOption<AddonStateRecord>>>(getState.item, getState2.item);
                     }
                     return false;
                 }
                 return false;
             }
-            bool result2 = obj == null;
-            return result2;
+            return obj == null;
         }
         public override sealed bool Equals(object obj)
         {
             AddonState addonState = obj as AddonState;
-            bool result;
             if (addonState != null)
             {
-                result = this.Equals(addonState);
-                return result;
+                return this.Equals(addonState);
             }
-            result = false;
-            return result;
+            return false;
         }
         [Serializable, SpecialName, DebuggerTypeProxy(typeof(SetStateView)), DebuggerDisplay("{__DebugDisplay(),nq}")]
         public class SetState : AddonState
@@ -809,10 +755,8 @@ public static partial class NotificationBase
         /// </summary>
         public override FSharpAsync<TResult> Invoke(NotificationBase.AddonState message)
         {
-            FSharpMailboxProcessor<NotificationBase.AddonState> inbox = this.inbox;
             FSharpOption<NotificationBase.AddonStateRecord> arg;
-            bool flag = message is NotificationBase.AddonState.SetState;
-            if (flag)
+            if (message is NotificationBase.AddonState.SetState)
             {
                 NotificationBase.AddonState.SetState setState = (NotificationBase.AddonState.SetState)message;
                 arg = FSharpOption<NotificationBase.AddonStateRecord>.Some(setState.item);
@@ -829,7 +773,7 @@ public static partial class NotificationBase
                 replyChannel.Reply(this.strings);
                 arg = this.strings;
             }
-            return NotificationBase.RunAgentLoop<TResult>(inbox, arg);
+            return NotificationBase.RunAgentLoop<TResult>(this.inbox, arg);
         }
     }
     [Serializable]
@@ -949,18 +893,15 @@ public static partial class NotificationBase
     {
         FSharpChoice<Unit, ChoiceMessage>.Choice2Of2 choice2Of = (FSharpChoice<Unit, ChoiceMessage>.Choice2Of2)arg;
         ChoiceMessage item = choice2Of.Item;
-        ChoiceMessage choiceMessage = item;
-        bool flag = !(choiceMessage is ChoiceMessage.Except);
-        if (flag)
+        if (!(item is ChoiceMessage.Except))
         {
-            if (!(choiceMessage is ChoiceMessage.Action))
+            if (!(item is ChoiceMessage.Action))
             {
                 ChoiceMessage.DoNotTrigger doNotTrigger = (ChoiceMessage.DoNotTrigger)item;
 
                 string item2 = doNotTrigger.Item.Item1;
                 FSharpOption<string> item3 = doNotTrigger.Item.Item2;
-                bool flag2 = item3 == null;
-                if (flag2)
+                if (item3 == null)
                 {
                     logger.Invoke(item2);
                 }
@@ -982,8 +923,7 @@ public static partial class NotificationBase
 
                 FSharpOption<string> item4 = action.Item.Item2;
                 AddonActionStrings item5 = action.Item.Item1;
-                bool flag3 = item4 == null;
-                if (flag3)
+                if (item4 == null)
                 {
                     // An Action without detail logs only the action's ToString text.
                     logger.Invoke(item5.ToString());
@@ -1041,16 +981,14 @@ public static partial class NotificationBase
     {
         LocaleV1 locale = loadParameters.reaverAdapter.GetLocale();
         string text = locale.language.ToLowerInvariant();
-        bool flag = string.Equals(text, "ar");
         string result;
-        if (flag)
+        if (string.Equals(text, "ar"))
         {
             result = "rtl";
         }
         else
         {
-            bool flag2 = string.Equals(text, "he");
-            if (flag2)
+            if (string.Equals(text, "he"))
             {
                 result = "rtl";
             }
@@ -1125,12 +1063,10 @@ public static partial class NotificationBase
                 // until it replies. Every property read is a separate round trip, so two reads may
                 // see different records if a Load runs in between.
                 FSharpOption<NotificationBase.AddonStateRecord> fSharpOption = NotificationBase.addonState.PostAndReply<FSharpOption<NotificationBase.AddonStateRecord>>(new NotificationBase.GetStateForDisplayDateRequest(), null);
-                bool flag = fSharpOption != null;
                 DateTime result;
-                if (flag)
+                if (fSharpOption != null)
                 {
-                    FSharpOption<NotificationBase.AddonStateRecord> fSharpOption2 = fSharpOption;
-                    result = fSharpOption2.Value.displayDate;
+                    result = fSharpOption.Value.displayDate;
                 }
                 else
                 {
@@ -1146,12 +1082,10 @@ public static partial class NotificationBase
             get
             {
                 FSharpOption<NotificationBase.AddonStateRecord> fSharpOption = NotificationBase.addonState.PostAndReply<FSharpOption<NotificationBase.AddonStateRecord>>(new NotificationBase.GetStateForTitleRequest(), null);
-                bool flag = fSharpOption != null;
                 string result;
-                if (flag)
+                if (fSharpOption != null)
                 {
-                    FSharpOption<NotificationBase.AddonStateRecord> fSharpOption2 = fSharpOption;
-                    result = fSharpOption2.Value.title;
+                    result = fSharpOption.Value.title;
                 }
                 else
                 {
@@ -1167,12 +1101,10 @@ public static partial class NotificationBase
             get
             {
                 FSharpOption<NotificationBase.AddonStateRecord> fSharpOption = NotificationBase.addonState.PostAndReply<FSharpOption<NotificationBase.AddonStateRecord>>(new NotificationBase.GetStateForShortDescriptionRequest(), null);
-                bool flag = fSharpOption != null;
                 string result;
-                if (flag)
+                if (fSharpOption != null)
                 {
-                    FSharpOption<NotificationBase.AddonStateRecord> fSharpOption2 = fSharpOption;
-                    result = fSharpOption2.Value.shortDescription;
+                    result = fSharpOption.Value.shortDescription;
                 }
                 else
                 {
@@ -1186,12 +1118,10 @@ public static partial class NotificationBase
             get
             {
                 FSharpOption<NotificationBase.AddonStateRecord> fSharpOption = NotificationBase.addonState.PostAndReply<FSharpOption<NotificationBase.AddonStateRecord>>(new NotificationBase.GetStateForToastDescriptionRequest(), null);
-                bool flag = fSharpOption != null;
                 string result;
-                if (flag)
+                if (fSharpOption != null)
                 {
-                    FSharpOption<NotificationBase.AddonStateRecord> fSharpOption2 = fSharpOption;
-                    result = fSharpOption2.Value.toastDescription;
+                    result = fSharpOption.Value.toastDescription;
                 }
                 else
                 {
@@ -1205,12 +1135,10 @@ public static partial class NotificationBase
             get
             {
                 FSharpOption<NotificationBase.AddonStateRecord> fSharpOption = NotificationBase.addonState.PostAndReply<FSharpOption<NotificationBase.AddonStateRecord>>(new NotificationBase.GetStateForToastTitleRequest(), null);
-                bool flag = fSharpOption != null;
                 string result;
-                if (flag)
+                if (fSharpOption != null)
                 {
-                    FSharpOption<NotificationBase.AddonStateRecord> fSharpOption2 = fSharpOption;
-                    result = fSharpOption2.Value.toastTitle;
+                    result = fSharpOption.Value.toastTitle;
                 }
                 else
                 {
@@ -1247,40 +1175,26 @@ public static partial class NotificationBase
                 // PostAndReply without a timeout blocks the calling thread until the parameter
                 // agent replies.
                 FSharpOption<LoadParametersV4> fSharpOption = NotificationBase.parameterState.PostAndReply<FSharpOption<LoadParametersV4>>(new NotificationBase.GetAdapterParametersForStatusRequest(), null);
-                bool flag = fSharpOption != null;
                 ToolboxNotificationStatusV3 result;
-                if (flag)
+                if (fSharpOption != null)
                 {
-                    FSharpOption<LoadParametersV4> fSharpOption2 = fSharpOption;
-                    LoadParametersV4 value = fSharpOption2.Value;
-                    FSharpOption<IAppStateDataStoreAdapterV1> fSharpOption3 = value.appStateDataStoreAdapter;
-                    bool flag2 = fSharpOption3 != null;
-                    if (flag2)
+                    FSharpOption<IAppStateDataStoreAdapterV1> appState = fSharpOption.Value.appStateDataStoreAdapter;
+                    if (appState != null)
                     {
-                        FSharpOption<IAppStateDataStoreAdapterV1> fSharpOption4 = fSharpOption3;
-                        IAppStateDataStoreAdapterV1 value2 = fSharpOption4.Value;
-                        FSharpOption<string> fSharpOption5 = value2.RequestEntry(TestInterfaces.statusKey);
-                        bool flag3 = fSharpOption5 != null;
-                        if (flag3)
+                        FSharpOption<string> status = appState.Value.RequestEntry(TestInterfaces.statusKey);
+                        if (status != null)
                         {
-                            FSharpOption<string> fSharpOption6 = fSharpOption5;
-                            bool flag4 = string.Equals(fSharpOption6.Value, "unread");
-                            if (flag4)
+                            if (string.Equals(status.Value, "unread"))
                             {
-                                result = ToolboxNotificationStatusV3.Unread;
-                                return result;
+                                return ToolboxNotificationStatusV3.Unread;
                             }
-                            bool flag5 = string.Equals(fSharpOption6.Value, "read");
-                            if (flag5)
+                            if (string.Equals(status.Value, "read"))
                             {
-                                result = ToolboxNotificationStatusV3.Read;
-                                return result;
+                                return ToolboxNotificationStatusV3.Read;
                             }
-                            bool flag6 = string.Equals(fSharpOption6.Value, "dismissed");
-                            if (flag6)
+                            if (string.Equals(status.Value, "dismissed"))
                             {
-                                result = ToolboxNotificationStatusV3.Dismissed;
-                                return result;
+                                return ToolboxNotificationStatusV3.Dismissed;
                             }
                             result = ToolboxNotificationStatusV3.Other;
                         }
@@ -1325,8 +1239,6 @@ public static partial class NotificationBase
             // on parameterState made after this line is queued behind this Load message.
             NotificationBase.parameterState.Post(LoadParameterMsgsV4.NewLoad(loadParameters));
             IToolboxCustomNotificationV4 notification = this;
-
-            Tuple<bool, string> result;
             try
             {
                 // Each bind stage runs only when the previous one gave Choice1Of2, and the first
@@ -1337,31 +1249,26 @@ public static partial class NotificationBase
                 {
                     FSharpChoice<Unit, ChoiceMessage>.Choice2Of2 choice2Of = (FSharpChoice<Unit, ChoiceMessage>.Choice2Of2)fSharpChoice;
                     ChoiceMessage item = choice2Of.Item;
-                    ChoiceMessage choiceMessage = item;
-                    bool flag = !(choiceMessage is ChoiceMessage.Except);
-                    if (flag)
+                    if (!(item is ChoiceMessage.Except))
                     {
-                        if (!(choiceMessage is ChoiceMessage.Action))
+                        if (!(item is ChoiceMessage.Action))
                         {
                             ChoiceMessage.DoNotTrigger doNotTrigger = (ChoiceMessage.DoNotTrigger)item;
 
                             string item2 = doNotTrigger.Item.Item1;
                             FSharpOption<string> item3 = doNotTrigger.Item.Item2;
-                            bool flag2 = item3 == null;
-                            if (flag2)
+                            if (item3 == null)
                             {
                                 // A reason without detail is returned as it is, for example
                                 // "failure_missing_resource".
-                                result = new Tuple<bool, string>(false, item2);
-                                return result;
+                                return new Tuple<bool, string>(false, item2);
                             }
                             string value = item3.Value;
                             FSharpFunc<string, FSharpFunc<string, string>> format = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("%s: %s"));
                             // A reason with detail becomes "reason: detail". For example, reason
                             // "failure_missing_resource" with detail "page.html" gives
                             // "failure_missing_resource: page.html".
-                            result = new Tuple<bool, string>(false, FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.LoadReasonFormat(format), item2, value));
-                            return result;
+                            return new Tuple<bool, string>(false, FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.LoadReasonFormat(format), item2, value));
                         }
                         else
                         {
@@ -1369,18 +1276,15 @@ public static partial class NotificationBase
 
                             FSharpOption<string> item4 = action.Item.Item2;
                             AddonActionStrings item5 = action.Item.Item1;
-                            bool flag3 = item4 == null;
-                            if (flag3)
+                            if (item4 == null)
                             {
-                                result = new Tuple<bool, string>(false, item5.ToString());
-                                return result;
+                                return new Tuple<bool, string>(false, item5.ToString());
                             }
                             string value2 = item4.Value;
                             FSharpFunc<string, FSharpFunc<string, string>> format = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("%s: %s"));
                             // An Action outcome also reports false, using the action's ToString
                             // text in place of a reason.
-                            result = new Tuple<bool, string>(false, FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.LoadActionFormat(format), item5.ToString(), value2));
-                            return result;
+                            return new Tuple<bool, string>(false, FSharpFunc<string, string>.InvokeFast<string>(new NotificationBase.LoadActionFormat(format), item5.ToString(), value2));
                         }
                     }
                     else
@@ -1394,16 +1298,14 @@ public static partial class NotificationBase
                         throw new NotificationBase.NotificationException(notification, item6, FSharpOption<Exception>.Some(item7));
                     }
                 }
-                result = new Tuple<bool, string>(true, "");
-                return result;
+                return new Tuple<bool, string>(true, "");
             }
             catch (Exception ex)
             {
                 // A NotificationException, including the one thrown just above, is rethrown as it
                 // is so it is never wrapped twice. Anything else thrown by the subclass hooks is
                 // wrapped, keeping its message and the exception itself as the inner exception.
-                bool flag4 = ex is NotificationBase.NotificationException;
-                if (flag4)
+                if (ex is NotificationBase.NotificationException)
                 {
                     throw;
                 }
@@ -1718,9 +1620,8 @@ public static partial class NotificationBase
             NotificationBase.BuildHtmlContinuation buildHtmlContinuation = new NotificationBase.BuildHtmlContinuation(this.@this, this.loadParameters, this.notification, triggerInfo, executingAssembly);
             FSharpChoice<string, ChoiceMessage> fSharpChoice = Addon.Common.Utilities.GetTranslation("CrashTitle", text, executingAssembly);
             FSharpChoice<string, ChoiceMessage> choice;
-            bool flag = fSharpChoice is FSharpChoice<string, ChoiceMessage>.Choice2Of2
-                && ((FSharpChoice<string, ChoiceMessage>.Choice2Of2)fSharpChoice).Item is ChoiceMessage.DoNotTrigger;
-            if (flag)
+            if (fSharpChoice is FSharpChoice<string, ChoiceMessage>.Choice2Of2
+                && ((FSharpChoice<string, ChoiceMessage>.Choice2Of2)fSharpChoice).Item is ChoiceMessage.DoNotTrigger)
             {
                 // For language "fr" this gives "warning: fr_CrashTitle_missing".
                 FSharpFunc<string, FSharpFunc<string, string>> format = PrintfModule.PrintFormatToStringThen<FSharpFunc<string, FSharpFunc<string, string>>>(new PrintfFormat<FSharpFunc<string, FSharpFunc<string, string>>, Unit, string, string, Tuple<string, string>>("warning: %s_%s_missing"));
@@ -1909,8 +1810,7 @@ public static partial class NotificationBase
             // Choice1Of2 means the action was handled, and nothing is logged. Only Choice2Of2
             // outcomes are reported.
             FSharpChoice<Unit, ChoiceMessage> fSharpChoice = this.@this.handleAction(this.notificationEvent, this.arguments, this.loadParameters, this.notification);
-            bool flag = fSharpChoice is FSharpChoice<Unit, ChoiceMessage>.Choice2Of2;
-            if (flag)
+            if (fSharpChoice is FSharpChoice<Unit, ChoiceMessage>.Choice2Of2)
             {
                 NotificationBase.LogChoiceOutcome(this.logger, this.telemetryAction, this.telemetryException, fSharpChoice, null);
             }
@@ -1957,18 +1857,15 @@ public static partial class NotificationBase
             // This blocking lookup runs outside the TryWith below, so an exception thrown here
             // reaches whoever runs the async.
             FSharpOption<LoadParametersV4> fSharpOption = NotificationBase.parameterState.PostAndReply<FSharpOption<LoadParametersV4>>(new NotificationBase.GetAdapterParametersForCallbackRequest(), null);
-            bool flag = fSharpOption != null;
             FSharpAsync<Unit> result;
-            if (flag)
+            if (fSharpOption != null)
             {
-                FSharpOption<LoadParametersV4> fSharpOption2 = fSharpOption;
-                LoadParametersV4 value = fSharpOption2.Value;
+                LoadParametersV4 value = fSharpOption.Value;
                 // Every reported callback outcome is logged at Error level through this logger,
                 // including plain DoNotTrigger reasons.
                 FSharpFunc<string, Unit> logger = new NotificationBase.ErrorLogAction(value.loggerAdapter, notification.Id, notification.Version);
                 FSharpFunc<string, FSharpFunc<FSharpOption<string>, FSharpFunc<FSharpOption<FSharpMap<string, string>>, Unit>>> telemetryAction = new NotificationBase.TrackActionClosure(value.telemetryAdapter, notification.Id, notification.Version);
-                ITelemetryAdapterV1 telemetryAdapter = value.telemetryAdapter;
-                FSharpFunc<Exception, FSharpFunc<string, Unit>> telemetryException = new NotificationBase.TrackExceptionClosure(telemetryAdapter);
+                FSharpFunc<Exception, FSharpFunc<string, Unit>> telemetryException = new NotificationBase.TrackExceptionClosure(value.telemetryAdapter);
                 // TryWith covers both handleAction and LogChoiceOutcome. An exception from either
                 // is logged and tracked by CallbackExceptionHandler, and the async then completes
                 // normally.
