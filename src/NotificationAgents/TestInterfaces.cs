@@ -18,7 +18,7 @@ namespace NotificationAgents
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static readonly FSharpMailboxProcessor<UtilitiesV4.LoadParameterMsgsV4> ParameterMailbox = UtilitiesV4.ParameterStateV4;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        internal static readonly AutoCancelAgent<NotificationBase.AddonState> StateAgent = AutoCancelAgent<NotificationBase.AddonState>.Start((FSharpFunc<FSharpMailboxProcessor<NotificationBase.AddonState>, FSharpAsync<Unit>>)(new NotificationBase.AgentStartFunction()));
+        internal static readonly AutoCancelAgent<NotificationBase.AddonState> StateAgent = AutoCancelAgent<NotificationBase.AddonState>.Start(new NotificationBase.AgentStartFunction());
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         internal static int Counter;
     }
@@ -50,37 +50,34 @@ public static class TestInterfaces
     /// </summary>
     public static string getDateTimeFormat(string language)
     {
-        string text;
-        text = language.ToLowerInvariant();
-        string a;
-        a = text;
-        if (string.Equals(a, "de"))
+        string code = language.ToLowerInvariant();
+        if (string.Equals(code, "de"))
         {
             return "d.M.yyyy HH:mm";
         }
-        if (string.Equals(a, "en"))
+        if (string.Equals(code, "en"))
         {
             return "M/d/yyyy h:mm tt";
         }
-        if (string.Equals(a, "es"))
+        if (string.Equals(code, "es"))
         {
             return "d/M/yyyy H:mm";
         }
-        if (string.Equals(a, "ja"))
+        if (string.Equals(code, "ja"))
         {
             return "yyyy/MM/dd HH:mm";
         }
-        if (string.Equals(a, "nl"))
+        if (string.Equals(code, "nl"))
         {
             return "d-M-yyyy HH:mm";
         }
         // French, Italian and Portuguese use the same day-first, 24-hour pattern.
-        if (string.Equals(a, "fr") || string.Equals(a, "it") || string.Equals(a, "pt"))
+        if (string.Equals(code, "fr") || string.Equals(code, "it") || string.Equals(code, "pt"))
         {
             return "d/M/yyyy HH:mm";
         }
         // The Chinese codes include the region, so a bare "zh" gets "g".
-        if (string.Equals(a, "zh-cn") || string.Equals(a, "zh-tw"))
+        if (string.Equals(code, "zh-cn") || string.Equals(code, "zh-tw"))
         {
             return "yyyy/M/d HH:mm";
         }
@@ -127,8 +124,7 @@ public static class TestInterfaces
         public override string ToString()
         {
             // "%+A" prints the record with its field names.
-            string x = ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<TriggerInfo, string>>(new PrintfFormat<FSharpFunc<TriggerInfo, string>, Unit, string, string, TriggerInfo>("%+A")).Invoke(this);
-            return x;
+            return ExtraTopLevelOperators.PrintFormatToString<FSharpFunc<TriggerInfo, string>>(new PrintfFormat<FSharpFunc<TriggerInfo, string>, Unit, string, string, TriggerInfo>("%+A")).Invoke(this);
         }
         /// <summary>
         /// Orders ordinally by title, then app name, then date. A null argument sorts before any
@@ -140,10 +136,9 @@ public static class TestInterfaces
             {
                 if (obj != null)
                 {
-                    int num;
                     // CompareOrdinal may return any magnitude, not just -1 or 1, so callers should
                     // test only the sign.
-                    num = string.CompareOrdinal(titleValue, obj.titleValue);
+                    int num = string.CompareOrdinal(titleValue, obj.titleValue);
                     if (num < 0)
                     {
                         return num;
@@ -152,8 +147,7 @@ public static class TestInterfaces
                     {
                         return num;
                     }
-                    int num2;
-                    num2 = string.CompareOrdinal(appNameValue, obj.appNameValue);
+                    int num2 = string.CompareOrdinal(appNameValue, obj.appNameValue);
                     if (num2 < 0)
                     {
                         return num2;
@@ -175,17 +169,16 @@ public static class TestInterfaces
         public int CompareTo(object obj)
         {
             // Any object that is not a TriggerInfo throws InvalidCastException.
-            return this.CompareTo(((TriggerInfo)obj));
+            return this.CompareTo((TriggerInfo)obj);
         }
         public int CompareTo(object obj, IComparer comp)
         {
-            TriggerInfo other = ((TriggerInfo)obj);
+            TriggerInfo other = (TriggerInfo)obj;
             if (this != null)
             {
                 if (other != null)
                 {
-                    int num;
-                    num = string.CompareOrdinal(titleValue, other.titleValue);
+                    int num = string.CompareOrdinal(titleValue, other.titleValue);
                     if (num < 0)
                     {
                         return num;
@@ -194,8 +187,7 @@ public static class TestInterfaces
                     {
                         return num;
                     }
-                    int num2;
-                    num2 = string.CompareOrdinal(appNameValue, other.appNameValue);
+                    int num2 = string.CompareOrdinal(appNameValue, other.appNameValue);
                     if (num2 < 0)
                     {
                         return num2;
@@ -228,36 +220,28 @@ public static class TestInterfaces
                 // computes num = constant + (fieldHash + (num << 6) + (num >> 2)). Reordering them
                 // changes every hash, but equal records still hash alike.
                 num = -1640531527 + (LanguagePrimitives.HashCompare.GenericHashWithComparerIntrinsic<DateTime>(comp, displayDateValue) + ((num << 6) + (num >> 2)));
-                int num2 = -1640531527;
-                string appName;
-                
-                appName = appNameValue;
                 int num3;
                 // A null string contributes 0, so a null name and an empty one can collide. Equals
                 // still tells them apart.
-                if (appName == null)
+                if (appNameValue == null)
                 {
                     num3 = 0;
                 }
                 else
                 {
-                    num3 = appName.GetHashCode();
+                    num3 = appNameValue.GetHashCode();
                 }
-                num = num2 + (num3 + ((num << 6) + (num >> 2)));
-                int num4 = -1640531527;
-                string title;
-                
-                title = titleValue;
+                num = -1640531527 + (num3 + ((num << 6) + (num >> 2)));
                 int num5;
-                if (title == null)
+                if (titleValue == null)
                 {
                     num5 = 0;
                 }
                 else
                 {
-                    num5 = title.GetHashCode();
+                    num5 = titleValue.GetHashCode();
                 }
-                num = num4 + (num5 + ((num << 6) + (num >> 2)));
+                num = -1640531527 + (num5 + ((num << 6) + (num >> 2)));
                 result = num;
             }
             return result;
@@ -270,8 +254,7 @@ public static class TestInterfaces
         {
             if (this != null)
             {
-                TriggerInfo other;
-                other = obj as TriggerInfo;
+                TriggerInfo other = obj as TriggerInfo;
                 if (other != null)
                 {
                     // Comparison is ordinal and case-sensitive, so "App" and "app" are different
@@ -316,8 +299,7 @@ public static class TestInterfaces
         /// </summary>
         public sealed override bool Equals(object obj)
         {
-            TriggerInfo other;
-            other = obj as TriggerInfo;
+            TriggerInfo other = obj as TriggerInfo;
             if (other != null)
             {
                 return Equals(other);
